@@ -94,7 +94,7 @@ namespace selnero
             {
                 Mgr.spriteBatch.Draw(Mgr.iTex["kumo"], tCloudPos.iPos, tCloudPos.iSrc, Color.White * iAlpha);
             }
-            if (Mgr.iScreenMode != GameMode.Title) { return; }
+            if (Mgr.iScreenMode != ScreenManager.ScreenMode.title) { return; }
             int iWdt = Mgr.iTex["title"].Width;
             int iHgt = Mgr.iTex["title"].Height;
 

@@ -57,6 +57,7 @@ namespace selnero
     
         iNothing,               //何も無い状態　一時的な
         iGiveUp,                //ギブアップ
+        iNone,                  //未設定（起動時）
     }
 
     public enum enSky

@@ -45,11 +45,11 @@ namespace selnero
             {
                 // Only an exact "ja-JP" UI culture selects Japanese. Every other culture,
                 // including other Japanese variants, gets English.
-                CsLanguage.iLanguage = CsLanguage.enum_Language.JP;
+                CsLanguage.iLanguage = (int)GlobalsGame.EnumLanguage.日本語;
             }
             else
             {
-                CsLanguage.iLanguage = CsLanguage.enum_Language.ENG;
+                CsLanguage.iLanguage = (int)GlobalsGame.EnumLanguage.English;
             }
 
 

@@ -15,6 +15,10 @@ namespace selnero
     {
         public const string gradestr = "DCBAS";
         /// <summary>
+        /// グレード（gradestr の順）
+        /// </summary>
+        public enum enGrade { D, C, B, A, S }
+        /// <summary>
         /// 開始時のマップ
         /// </summary>
         public string[] iMap = null;

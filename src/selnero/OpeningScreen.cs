@@ -50,7 +50,7 @@ namespace selnero
                 stral = new float[] { 1f, 1f };
             }
             //日本語以外は英語表記
-            if (CsLanguage.iLanguage != CsLanguage.enum_Language.JP)
+            if (CsLanguage.iLanguage != (int)GlobalsGame.EnumLanguage.日本語)
             {
                 // Each label is "button_text". Only the part after '_' is translated, so every
                 // label needs at least one '_'.

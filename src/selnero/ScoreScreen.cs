@@ -111,7 +111,7 @@ namespace selnero
                 }
             }
             //---------------------------//
-            if (Mgr.iScreenMode != GameMode.Title) { return; }
+            if (Mgr.iScreenMode != ScreenManager.ScreenMode.title) { return; }
             int iWdt = Mgr.iTex["title"].Width;
             int iHgt = Mgr.iTex["title"].Height;
             Mgr.spriteBatch.Draw(Mgr.iTex["title"], new Rectangle((int)Mgr.iCenter - (iWdt / 2), 120, iWdt, iHgt), new Rectangle(0, 0, iWdt, iHgt), Color.White);

@@ -412,6 +412,15 @@ namespace selnero
                 }
             }
         }
+        /// <summary>
+        /// 番号からパレットの色（パレットの長さで一周する）
+        /// </summary>
+        public Color iColorPalleteFromInt(int num)
+        {
+            Color[] pallete = { Color.Red, Color.Orange, Color.Yellow, Color.GreenYellow, Color.Cyan, Color.SkyBlue, Color.Violet };
+            return pallete[num % pallete.Length];
+        }
+
         public float RandomBetween(float min, float max)
         {
             return min + (float)iRnd.NextDouble() * (max - min);
@@ -1951,6 +1960,14 @@ namespace selnero
             rtn.SetData(BaseTexColor);
             tex.Dispose();
             return rtn;
+        }
+
+        /// <summary>
+        /// 曲名（曲の無い名前は音楽を止める）
+        /// </summary>
+        public enum iMusicName
+        {
+            無音,
         }
 
         public void iMusic(string iName)
