@@ -1364,10 +1364,9 @@ namespace selnero
                         Color iB = iCol[iX + iY * 32];
                         if (iB.A >= 20)
                         {
-                            // The mask lookup uses a fixed row stride of 32, not the mask width,
-                            // so it lines up with the block's own 32-pixel rows and not with the
-                            // map rows.
-                            Color iM = Mgr.iColHit[iLeft + iX + iY * 32];
+                            // The mask is indexed as in iGetColHit: x + y * mask width, rows from
+                            // the block's top.
+                            Color iM = Mgr.iColHit[iLeft + iX + (rctBlk.Top + iY) * Mgr.texMask.Width];
                             if (iM.A >= 20)
                             {
                                 i1 = iX;
@@ -1387,7 +1386,7 @@ namespace selnero
                         Color iB = iCol[iX + iY * 32];
                         if (iB.A >= 20)
                         {
-                            Color iM = Mgr.iColHit[iLeft + iX + iY * 32];
+                            Color iM = Mgr.iColHit[iLeft + iX + (rctBlk.Top + iY) * Mgr.texMask.Width];
                             if (iM.A >= 20)
                             {
                                 i2 = 31 - iX;
@@ -1868,13 +1867,13 @@ namespace selnero
                 }
                 else
                 {
-                    // The red colour chosen here is always overwritten by the white that follows,
-                    // so a line not yet passed always draws white at 0.8.
+                    // A line not yet passed draws at 0.8, red once the highest block is within 31
+                    // pixels of it.
+                    col = Color.White;
                     if (Mgr.iData.iBlockMinY - Mgr.iCurLevel.iBorderLine < 31)
                     {
                         col = Color.Red;
                     }
-                    col = Color.White;
                     fAlpha = 0.8f;
                 }
                 Mgr.spriteBatch.Draw(Mgr.iTex["line"],

@@ -303,9 +303,8 @@ namespace selnero
                     _iSML.X = _iSML.X * scale;
                     sp.DrawString(Mgr.iFont["MSG"], iMSg, new Vector2(Mgr.iCenter - _iSML.X / 2, iMove + 0), col *0.9f, 0, new Vector2(0, 0), scale, 0, 0);
                 }
-                // Line pitch comes from the "f_24" font while the text uses "MSG", so the spacing
-                // does not follow the drawn font's scale.
-                iMove += Mgr.iFont["f_24"].LineSpacing;
+                // Line pitch follows the drawn font at its scale.
+                iMove += Mgr.iFont["MSG"].LineSpacing * scale;
             }
 
 

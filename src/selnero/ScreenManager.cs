@@ -1974,7 +1974,7 @@ namespace selnero
         {
             if (iSong.ContainsKey(iName))
             {
-                MediaPlayer.Volume = 0.4f;
+                MediaPlayer.Volume = gData.VolumeMusic;
                 MediaPlayer.IsRepeating = false;
                 MediaPlayer.Play(iSong[iName]);
             }
@@ -2004,6 +2004,7 @@ namespace selnero
             {
                 if (iSound[iName].seIns.State != SoundState.Playing)
                 {
+                    iSound[iName].seIns.Volume = gData.VolumeSE;
                     iSound[iName].seIns.Play();
                 }
             }
@@ -2065,6 +2066,7 @@ namespace selnero
                     {
                         iSound[iName].seIns.Pause();
                     }
+                    iSound[iName].seIns.Volume = gData.VolumeSE;
                     iSound[iName].seIns.Play();
                 }
             }
@@ -2085,6 +2087,7 @@ namespace selnero
                 if (iSound.ContainsKey(iName))
                 {
                     iSound[iName].seIns.Pitch = pit;
+                    iSound[iName].seIns.Volume = gData.VolumeSE;
                     iSound[iName].seIns.Play();
                 }
             }
