@@ -635,8 +635,9 @@ namespace selnero
         /// </summary>
         protected override void UnloadContent()
         {
-            // Tell each of the screens to unload their content.
-            foreach (GameScreen screen in screens)
+            // Tell each of the screens to unload their content. A copy is walked, because the
+            // logo's unload resets the screens.
+            foreach (GameScreen screen in GetScreens())
             {
                 screen.UnloadContent();
             }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using selnero;
 using Xunit;
@@ -26,12 +28,95 @@ namespace selnero.Tests
             Game.RunOneFrame();
         }
 
+        public string SaveFile
+        {
+            get { return Path.Combine(SaveRoot, Mgr.iSaveFilePath, Mgr.iSaveFileName); }
+        }
+
+        public void DeleteSaveFile()
+        {
+            if (File.Exists(SaveFile))
+            {
+                File.Delete(SaveFile);
+            }
+        }
+
         public void Step(int frames)
         {
             for (int i = 0; i < frames; i++)
             {
                 Game.RunOneFrame();
             }
+        }
+
+        /// <summary>Steps frames until the condition holds; fails after max frames.</summary>
+        public void StepUntil(Func<bool> condition, int max = 600)
+        {
+            for (int i = 0; !condition(); i++)
+            {
+                Assert.True(i < max, "condition not reached in " + max + " frames: " + Mgr.iNowMode + ", " + Mgr.iRequest + ", top " + Top.GetType().Name);
+                Game.RunOneFrame();
+            }
+        }
+
+        public T Find<T>() where T : GameScreen
+        {
+            return Mgr.GetScreens().OfType<T>().LastOrDefault();
+        }
+
+        /// <summary>The screen the manager gives input to: the topmost one coming on or active.</summary>
+        public GameScreen Top
+        {
+            get
+            {
+                return Mgr.GetScreens().Last(s => s.ScreenState == ScreenState.TransitionOn || s.ScreenState == ScreenState.Active);
+            }
+        }
+
+        /// <summary>A fresh key press (down now, up the frame before) handled by the top screen.</summary>
+        public void Press(params Keys[] keys)
+        {
+            SetInput(new KeyboardState(keys), new GamePadState());
+        }
+
+        public void Press(Buttons button)
+        {
+            SetInput(new KeyboardState(), new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button));
+        }
+
+        void SetInput(KeyboardState keyboard, GamePadState pad)
+        {
+            InputState input = Mgr.input;
+            for (int i = 0; i < InputState.MaxInputs; i++)
+            {
+                input.LastKeyboardStates[i] = new KeyboardState();
+                input.LastGamePadStates[i] = new GamePadState();
+                input.CurrentKeyboardStates[i] = i == 0 ? keyboard : new KeyboardState();
+                input.CurrentGamePadStates[i] = i == 0 ? pad : new GamePadState();
+            }
+            Top.HandleInput(input);
+            for (int i = 0; i < InputState.MaxInputs; i++)
+            {
+                input.CurrentKeyboardStates[i] = new KeyboardState();
+                input.CurrentGamePadStates[i] = new GamePadState();
+            }
+            Step(1);
+        }
+
+        /// <summary>The title screen, as the logo leaves it.</summary>
+        public void ToTitle()
+        {
+            Mgr.iResetMenu("オープニング");
+            StepUntil(() => Top is OpeningScreen && Mgr.iRequest == ScreenManager.eRequest.iNone);
+        }
+
+        /// <summary>A on the title with no save data: fresh data is created and the main menu opens.</summary>
+        public void ToMenu()
+        {
+            DeleteSaveFile();
+            ToTitle();
+            Press(Keys.Enter);
+            StepUntil(() => Top is MainMenuScreen && Mgr.iRequest == ScreenManager.eRequest.iNone);
         }
 
         public void Dispose()
