@@ -68,6 +68,13 @@ namespace selnero
             //各ゲーマーの表示を可能にする
             Components.Add(m_gsComp);
 
+            //デバッグ機能を開始
+            Components.Add(m_debugManager);
+            Components.Add(m_debugCommandUI);
+            Components.Add(m_fpsCounter);
+            Components.Add(m_timerRuler);
+            m_debugCommandUI.RegisterCommand("debug", "デバッグコマンド（例: debug crow pos 200）", CmdDebug);
+
             //デバッグコマンドを非表示に
             m_debugCommandUI.Visible = false;
 
