@@ -167,6 +167,43 @@ namespace selnero.Tests
             Assert.True(play.iGetHitLR(block, ref move));
         }
 
+        /// <summary>The block has landed on an item: its event runs to the end.</summary>
+        void Land(string item, Rectangle place, int plusMax)
+        {
+            Mgr.iActiveAction = new CSParts(item, place, plusMax, 30);
+            Mgr.iNowMode = iMode.iDropAction;
+            F.StepUntil(() => Mgr.iActiveAction == null);
+        }
+
+        bool Solid(int x, int y)
+        {
+            return Mgr.iColHit[x + y * Mgr.texMask.Width].A > 0;
+        }
+
+        [Fact]
+        public void ItemsActWhenABlockLandsOnThem()
+        {
+            Play();
+            Mgr.iData.iMedalCount.Clear();
+            Land("金", new Rectangle(640, 500, 32, 32), 5);
+            Land("銅", new Rectangle(640, 500, 32, 32), 5);
+            Assert.Equal(new[] { 0, 0, 0, 2 }, Mgr.iData.iMedalCount);
+
+            int calm = Mgr.iNxtWindZero;
+            Land("霊", new Rectangle(640, 500, 32, 32), 5);
+            Assert.Equal(calm + 3, Mgr.iNxtWindZero);
+
+            // A tree grows by its height and joins the ground.
+            Assert.False(Solid(650, 200));
+            Land("木", new Rectangle(640, 250, 32, 32), 60);
+            Assert.True(Solid(650, 200));
+
+            // A box explodes and clears the ground above and below it.
+            Land("箱", new Rectangle(640, 250, 32, 32), 5);
+            Assert.False(Solid(650, 200));
+            Assert.False(Solid(650, 260));
+        }
+
         [Fact]
         public void TheLineTurnsRedWhenABlockIsNearIt()
         {
