@@ -25,7 +25,8 @@ namespace selnero.Tests
             StorageDevice.RootFolder = SaveRoot;
             Game = new GameStateManagementGame();
             Mgr = Game.Components.OfType<ScreenManager>().First();
-            Game.RunOneFrame();
+            // The logo leaves to the title; its leaving resets the screens, so it must be gone.
+            StepUntil(() => Find<ScrLogo>() == null && Mgr.GetScreens().Length > 0);
         }
 
         public string SaveFile
@@ -54,7 +55,10 @@ namespace selnero.Tests
         {
             for (int i = 0; !condition(); i++)
             {
-                Assert.True(i < max, "condition not reached in " + max + " frames: " + Mgr.iNowMode + ", " + Mgr.iRequest + ", top " + Top.GetType().Name);
+                if (i == max)
+                {
+                    Assert.Fail("condition not reached in " + max + " frames: " + Mgr.iNowMode + ", " + Mgr.iRequest);
+                }
                 Game.RunOneFrame();
             }
         }

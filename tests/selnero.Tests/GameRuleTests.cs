@@ -32,8 +32,9 @@ namespace selnero.Tests
             F.Press(Keys.Enter);
             F.StepUntil(() => Mgr.iNowMode == iMode.iThrowInit);
             F.Press(Keys.Enter);
-            F.StepUntil(() => Mgr.iNowMode == iMode.iMove);
-            return F.Find<GameplayScreen>();
+            GameplayScreen play = F.Find<GameplayScreen>();
+            F.StepUntil(() => Mgr.iNowMode == iMode.iMove && play.TransitionPosition == 0);
+            return play;
         }
 
         [Fact]

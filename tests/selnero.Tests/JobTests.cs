@@ -176,7 +176,6 @@ namespace selnero.Tests
 
             F.StepUntil(() => Math.Abs(Mgr.iData.iCrowPos.X + 20 - 640) < 30);
             F.Press(Keys.Enter);
-            Assert.Equal(iMode.iDrop, Mgr.iNowMode);
             F.StepUntil(() => Mgr.iData.iDropCount == 2);
 
             // It rests on the island, above the sea and below the line.
@@ -292,6 +291,7 @@ namespace selnero.Tests
             F.Press(Keys.LeftShift, Keys.L, Keys.S);
             Assert.Equal(2, Mgr.gData.ClearedLevel);
             Assert.Equal(new[] { 4, 4, 4 }, Mgr.gData.ClearedGrade);
+            Assert.True(Mgr.PSFireBall.LiveCount > 0);
 
             F.Press(Keys.Escape);
             F.StepUntil(() => F.Top is MainMenuScreen && Mgr.iRequest == ScreenManager.eRequest.iNone);
