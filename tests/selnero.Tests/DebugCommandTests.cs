@@ -51,11 +51,25 @@ namespace selnero.Tests
         }
 
         [Fact]
-        public void DebugCrowPosMovesTheBird()
+        public void OverAStagePlayStopsAndDebugCrowPosMovesTheBird()
         {
-            fixture.Mgr.iData.iCrowPos = new Vector2(0, 50);
+            fixture.ToMenu();
+            fixture.Press(Keys.Enter);
+            fixture.StepUntil(() => fixture.Mgr.iNowMode == selnero.iMode.iThrowInit);
+            fixture.Press(Keys.Enter);
+            fixture.StepUntil(() => fixture.Mgr.iNowMode == selnero.iMode.iMove);
+
+            Press(Keys.Tab);
+            fixture.Step(1);
+            float x = fixture.Mgr.iData.iCrowPos.X;
+            fixture.Step(3);
+            Assert.Equal(x, fixture.Mgr.iData.iCrowPos.X);
+
             ui.ExecuteCommand("debug crow pos 200");
             Assert.Equal(200f, fixture.Mgr.iData.iCrowPos.X);
+            Press(Keys.Tab);
+            fixture.Step(3);
+            Assert.NotEqual(200f, fixture.Mgr.iData.iCrowPos.X);
         }
 
         [Fact]
