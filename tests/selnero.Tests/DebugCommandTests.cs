@@ -53,11 +53,7 @@ namespace selnero.Tests
         [Fact]
         public void OverAStagePlayStopsAndDebugCrowPosMovesTheBird()
         {
-            fixture.ToMenu();
-            fixture.Press(Keys.Enter);
-            fixture.StepUntil(() => fixture.Mgr.iNowMode == selnero.iMode.iThrowInit);
-            fixture.Press(Keys.Enter);
-            fixture.StepUntil(() => fixture.Mgr.iNowMode == selnero.iMode.iMove);
+            fixture.Fly();
 
             Press(Keys.Tab);
             fixture.Step(1);

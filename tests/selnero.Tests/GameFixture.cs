@@ -123,6 +123,24 @@ namespace selnero.Tests
             StepUntil(() => Top is MainMenuScreen && Mgr.iRequest == ScreenManager.eRequest.iNone);
         }
 
+        /// <summary>はじめから on the menu: grade D map 1 opens on its intro.</summary>
+        public void StartPlay()
+        {
+            ToMenu();
+            Press(Keys.Enter);
+            StepUntil(() => Mgr.iNowMode == iMode.iThrowInit);
+        }
+
+        /// <summary>Past the intro: the bird flies with a block, the stage fully shown.</summary>
+        internal GameplayScreen Fly()
+        {
+            StartPlay();
+            Press(Keys.Enter);
+            GameplayScreen play = Find<GameplayScreen>();
+            StepUntil(() => Mgr.iNowMode == iMode.iMove && play.TransitionPosition == 0);
+            return play;
+        }
+
         public void Dispose()
         {
             Game.Dispose();

@@ -25,18 +25,6 @@ namespace selnero.Tests
             get { return F.Mgr; }
         }
 
-        /// <summary>Grade D map 1 with the bird flying.</summary>
-        GameplayScreen Play()
-        {
-            F.ToMenu();
-            F.Press(Keys.Enter);
-            F.StepUntil(() => Mgr.iNowMode == iMode.iThrowInit);
-            F.Press(Keys.Enter);
-            GameplayScreen play = F.Find<GameplayScreen>();
-            F.StepUntil(() => Mgr.iNowMode == iMode.iMove && play.TransitionPosition == 0);
-            return play;
-        }
-
         [Fact]
         public void StartLoadsEveryAssetThroughTheScreenManager()
         {
@@ -148,7 +136,7 @@ namespace selnero.Tests
         [Fact]
         public void ABlockPushedSidewaysStopsAtTheStackBesideIt()
         {
-            GameplayScreen play = Play();
+            GameplayScreen play = F.Fly();
             Mgr.iTex["block01"].GetData(Mgr.NowBlockColor);
             Rectangle block = new Rectangle(600, 300, 31, 31);
             Mgr.iSetTextureColor(new Rectangle(631, 300, 20, 32), Color.White);
@@ -184,7 +172,7 @@ namespace selnero.Tests
         [Fact]
         public void ItemsActWhenABlockLandsOnThem()
         {
-            Play();
+            F.Fly();
             Mgr.iData.iMedalCount.Clear();
             Land("金", new Rectangle(640, 500, 32, 32), 5);
             Land("銅", new Rectangle(640, 500, 32, 32), 5);
@@ -208,7 +196,7 @@ namespace selnero.Tests
         [Fact]
         public void TheLineTurnsRedWhenABlockIsNearIt()
         {
-            GameplayScreen play = Play();
+            GameplayScreen play = F.Fly();
             int line = Mgr.iCurLevel.iBorderLine;
 
             Mgr.iData.iBlockMinY = 9999;

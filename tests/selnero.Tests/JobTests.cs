@@ -25,14 +25,6 @@ namespace selnero.Tests
             get { return F.Mgr; }
         }
 
-        /// <summary>はじめから on the menu: grade D map 1 opens on its intro.</summary>
-        void StartPlay()
-        {
-            F.ToMenu();
-            F.Press(Keys.Enter);
-            F.StepUntil(() => Mgr.iNowMode == iMode.iThrowInit);
-        }
-
         /// <summary>The last map of the grade ends with the given number of stars.</summary>
         void EndGrade(int stars)
         {
@@ -165,7 +157,7 @@ namespace selnero.Tests
         [Fact]
         public void PlayFliesTheBirdAndDropsABlockOntoTheIsland()
         {
-            StartPlay();
+            F.StartPlay();
             Assert.Equal(0, Mgr.iCurLevel.iMedal[0].MIN);
 
             F.Press(Keys.Enter);
@@ -185,7 +177,7 @@ namespace selnero.Tests
         [Fact]
         public void GradeEndShowsItsScreenKeepsTheScoreAndBReturnsToTheMenu()
         {
-            StartPlay();
+            F.StartPlay();
             EndGrade(14);
 
             Assert.Equal(14, Mgr.gData.HighScores[0][0].Score);
@@ -202,19 +194,19 @@ namespace selnero.Tests
             Guide.IsTrialMode = false;
             try
             {
-                StartPlay();
+                F.StartPlay();
                 Mgr.gData.ClearedGrade[0] = 0;
                 EndGrade(11);
                 Assert.Contains("Game is over!", F.Find<ScrGradeClear>().rolls);
                 Assert.Equal(0, Mgr.gData.ClearedGrade[0]);
 
-                StartPlay();
+                F.StartPlay();
                 Mgr.gData.ClearedGrade[0] = 0;
                 EndGrade(12);
                 Assert.Contains("You cleared GRADE D!", F.Find<ScrGradeClear>().rolls);
                 Assert.Equal(1, Mgr.gData.ClearedGrade[0]);
 
-                StartPlay();
+                F.StartPlay();
                 Mgr.gData.iSetMap(2, 4, 1);
                 Mgr.gData.ClearedGrade[2] = 4;
                 Mgr.gData.ClearedLevel = 1;
@@ -231,9 +223,7 @@ namespace selnero.Tests
         [Fact]
         public void PauseResumesGivesUpTheStageOrGoesBackToTheMenu()
         {
-            StartPlay();
-            F.Press(Keys.Enter);
-            F.StepUntil(() => Mgr.iNowMode == iMode.iMove);
+            F.Fly();
 
             F.Press(Keys.Escape);
             Assert.IsType<PauseMenuScreen>(F.Top);
