@@ -71,12 +71,15 @@ namespace Particles2DPipelineSample
                     relativeParticlePosition = currentParticleTime / dt;
 
                     Vector2 particlePosition = Vector2.Lerp(position, newPosition, relativeParticlePosition);
+                    particleSystem.AddParticles("", particlePosition, Vector2.Zero, 1f, 1, 1f, new Color[] { Color.White });
                 }
 
                 // The remainder is carried over, so the spacing stays even across frames of uneven
                 // length.
                 timeLeftOver = timeSinceLastParticle;
             }
+            // The next frame's path starts where this one ended.
+            position = newPosition;
         }
 
         event EventHandler evLost;

@@ -54,6 +54,20 @@ namespace selnero.Tests
         }
 
         [Fact]
+        public void EmitterAddsParticlesAlongItsPathAndStartsTheNextWhereItEnded()
+        {
+            using (var ps = new ParticleSystem(fixture.Game, "fireworks/xml_fireball"))
+            {
+                ps.Initialize();
+                var emitter = new ParticleEmitter(ps, 10, Vector2.Zero);
+                emitter.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.25)), new Vector2(100, 0));
+
+                Assert.True(ps.LiveCount > 0);
+                Assert.Equal(new Vector2(100, 0), emitter.Position);
+            }
+        }
+
+        [Fact]
         public void SetFireworksBurstsIntoFireworksAndSmoke()
         {
             var mgr = fixture.Mgr;
