@@ -82,8 +82,8 @@ namespace selnero
                     StData[I0][I1] = new ClearStageInfoS[Max02Map + 1];
                     for (int I2 = 0; I2 <= Max02Map; I2++)
                     {
-                        StData[I0][I1][I2].StageName = sGrade[0] + "-" + (I2 + 1).ToString();
-                        StData[I0][I1][I2].Grade = sGrade[0];
+                        StData[I0][I1][I2].StageName = sGrade[I1] + "-" + (I2 + 1).ToString();
+                        StData[I0][I1][I2].Grade = sGrade[I1];
                         StData[I0][I1][I2].Stage = I2.ToString();
                         StData[I0][I1][I2].ClearQty = 0;
                         // 99 serves as the starting value for the fewest blocks used on a stage.

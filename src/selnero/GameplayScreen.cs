@@ -177,7 +177,7 @@ namespace selnero
                         if (iBtmLeft == -1 && Mgr.NowBlockColor[iX + 31 * iStride].A > 20) iBtmLeft = iX;
                         if (iBtmRight == -1 && Mgr.NowBlockColor[31 - iX + 31 * iStride].A > 20) iBtmRight = 31 - iX;
                         if (iTopLeft == -1 && Mgr.NowBlockColor[iX * iStride].A > 20) iTopLeft = iX;
-                        if (iTopLeft == -1 && Mgr.NowBlockColor[31 - iX + iX * iStride].A > 20) iTopRight = iX;
+                        if (iTopRight == -1 && Mgr.NowBlockColor[31 - iX].A > 20) iTopRight = 31 - iX;
                     }
                     Mgr.NowBlockSize = new Vector4(iBtmLeft, iTopLeft, iBtmRight, iTopRight);
                     Mgr.iStageWindChange();
@@ -1130,7 +1130,7 @@ namespace selnero
                             o_vec[0] = Vector2.Lerp(o_vec[2], o_vec[1], iDd);
                             o_siz[0] = Vector2.Lerp(o_siz[2], o_siz[1], iDd);
 
-                            Mgr.iData.iMedalNowRct = new Rectangle((int)o_vec[0].X, (int)o_vec[1].Y, (int)o_siz[0].X, (int)o_siz[0].Y);
+                            Mgr.iData.iMedalNowRct = new Rectangle((int)o_vec[0].X, (int)o_vec[0].Y, (int)o_siz[0].X, (int)o_siz[0].Y);
 
 
                             Mgr.spriteBatch.Draw(Mgr.iTex["star01"], Mgr.iData.iMedalNowRct,
@@ -1422,12 +1422,12 @@ namespace selnero
             float ang = 1.57F;
             // The bird fades out by sin of an angle that shrinks as it moves past the screen edge,
             // reaching zero about 23 pixels beyond it.
-            double d = (Mgr.iData.iBlockPos.X + 40);
+            double d = (Mgr.iData.iCrowPos.X + 40);
             if (d > Mgr.iAreaFull.Right)
             {
                 ang = 1.57F - ((float)(d - Mgr.iAreaFull.Right) / 15);
             }
-            d = (Mgr.iData.iBlockPos.X + 40);
+            d = (Mgr.iData.iCrowPos.X + 40);
             if (d < Mgr.iAreaGame.Left)
             {
                 ang = 1.57F - ((float)(Mgr.iAreaFull.Left - d) / 15);

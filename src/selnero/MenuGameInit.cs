@@ -72,6 +72,9 @@ namespace selnero
                     Mgr.iResetMenu("メニュー");
                     ExitScreen();
                     break;
+                case "ゲームをやめる":
+                    Mgr.GameClosing(e.PlayerIndex);
+                    break;
                 case "購入":
                     Guide.ShowMarketplace(e.PlayerIndex);
                     break;

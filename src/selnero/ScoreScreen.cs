@@ -74,11 +74,11 @@ namespace selnero
             for (int i = 0; i <= Mgr.gData.Max00Level; i++)
             {
                 iHighest = Mgr.gData.iGetLvHighScore(i);
-                // Only the stage at index LL00 gets this extra cup; it is drawn before the stage's
-                // own cup, so the later draws sit on top.
+                // Only the stage at index LL00 gets this extra cup, at the stage cup's place (N1, N2
+                // below); it is drawn before the stage's own cup, so the later draws sit on top.
                 if (i == Mgr.gData.LL00)
                 {
-                    Mgr.spriteBatch.Draw(Mgr.iTex["cup"], new Rectangle(Mgr.iAreaFull.Center.X - 96 - 48 + i * (96), iY, 96, 118), new Rectangle(0, 384, 96, 118), Color.White);
+                    Mgr.spriteBatch.Draw(Mgr.iTex["cup"], new Rectangle(35 + Mgr.iAreaFull.Center.X - (96 + 80) - 48 + i * (96 + 80), iY, 96, 118), new Rectangle(0, 384, 96, 118), Color.White);
                 }
                 {
                     int N1 = 35;//カップ左からの距離

@@ -47,9 +47,7 @@ namespace selnero
 
         public override void Update(GameTime gameTime,bool otherScreenHasFocus,bool coveredByOtherScreen)
         {
-            // Milliseconds is only the 0–999 part of the TimeSpan. A frame longer than one second
-            // adds just its remainder.
-            iTimer += gameTime.ElapsedGameTime.Milliseconds;
+            iTimer += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
             if (iTimer > iTimerMax)
             {
                 this.ExitScreen();

@@ -1056,11 +1056,13 @@ namespace selnero
             GraphicsDevice.SetRenderTarget(texBack);
             iEffect["refraction"].Parameters["DisplacementScroll"].SetValue(MoveInCircle(gameTime, 0.01f));
             GraphicsDevice.Textures[1] = iTex["wave"];
-            // A new SpriteBatch is created on each call, separate from the shared spriteBatch.
+            // A new SpriteBatch is created on each call, separate from the shared spriteBatch, and
+            // disposed once drawn.
             SpriteBatch sb = new SpriteBatch(GraphicsDevice);
             sb.Begin(SpriteSortMode.Deferred, null, null, null, null, iEffect["refraction"]);
             sb.Draw(iTex["sea"], new Rectangle(0, 0, 1024, 64),new Rectangle(8, 8, 1008, 48), Color.Aquamarine);
             sb.End();
+            sb.Dispose();
 
             GraphicsDevice.SetRenderTargets(SetTgts);
 
@@ -1318,13 +1320,12 @@ namespace selnero
                     {
                         for (int c3 = 0; c3 <= gData.Max02Map; c3++)
                         {
-                            // The inner loops rewrite the same [c1][c2][iNum] entry; c3 is unused,
-                            // and every grade receives the values of each table row in turn, so
-                            // the last grade row in the table prevails. Example: lv 4 at level 0
+                            // Each table row sets its own grade's [c1][iGrade][iNum] entry; the
+                            // c2 and c3 loops only repeat the same writes. Example: lv 4 at level 0
                             // gives bands 0–6, 7–9, 10–12.
-                            ix = 0; lstLevel[c1][c2][iNum].iMedal[ix] = new MyLevel.MedalS(0, iLv + (2 - c1));
-                            ix = 1; lstLevel[c1][c2][iNum].iMedal[ix] = new MyLevel.MedalS(iLv + (2 - c1) + 1, iLv + (2 - c1) + 3);
-                            ix = 2; lstLevel[c1][c2][iNum].iMedal[ix] = new MyLevel.MedalS(iLv + (2 - c1) + 3 + 1, iLv + (2 - c1) + 3 + 3);
+                            ix = 0; lstLevel[c1][iGrade][iNum].iMedal[ix] = new MyLevel.MedalS(0, iLv + (2 - c1));
+                            ix = 1; lstLevel[c1][iGrade][iNum].iMedal[ix] = new MyLevel.MedalS(iLv + (2 - c1) + 1, iLv + (2 - c1) + 3);
+                            ix = 2; lstLevel[c1][iGrade][iNum].iMedal[ix] = new MyLevel.MedalS(iLv + (2 - c1) + 3 + 1, iLv + (2 - c1) + 3 + 3);
 
                         }
                     }
@@ -1757,6 +1758,7 @@ namespace selnero
                 Rectangle dst = dstRct;
                 sb.Draw(iSrcTex, dst, srcRct, Color.White);
                 sb.End();
+                sb.Dispose();
             }
 
         }
@@ -2057,15 +2059,14 @@ namespace selnero
         /// <param name="iName"></param>
         public void iPlay(string iName)
         {
-            // A playing instance is paused then played, which resumes rather than restarting from
-            // the start.
+            // A playing instance is stopped then played, so it restarts from the start.
             try
             {
                 if (iSound.ContainsKey(iName))
                 {
                     if (iSound[iName].seIns.State == SoundState.Playing)
                     {
-                        iSound[iName].seIns.Pause();
+                        iSound[iName].seIns.Stop();
                     }
                     iSound[iName].seIns.Volume = gData.VolumeSE;
                     iSound[iName].seIns.Play();
@@ -2255,9 +2256,12 @@ namespace selnero
                     container.Dispose();
                     iRequest = eRequest.iLoadComplete;
                 }
-                // Runs on every path that reaches here, including a disconnected device where
-                // iRequest is left unchanged, so the language is taken from whatever gData
-                // currently holds.
+                else
+                {
+                    iRequest = eRequest.iLoadCancel;
+                }
+                // Runs on every path that reaches here, including a disconnected device, so the
+                // language is taken from whatever gData currently holds.
                 CsLanguage.iLanguage = gData.iLanguage;
             }
             catch
@@ -2269,8 +2273,8 @@ namespace selnero
         }
 
         /// <summary>
-        /// Save callback; a null device goes to iSaveCancel, but any exception is swallowed and
-        /// still reported as iSaveComplete.
+        /// Save callback; only a written file reports iSaveComplete. A null or disconnected device
+        /// and any exception go to iSaveCancel, which asks for the device again.
         /// </summary>
         public void CallbackSaveGameData(IAsyncResult result)
         {
@@ -2292,25 +2296,25 @@ namespace selnero
                     StorageContainer container = m_StorageDv.EndOpenContainer(asyncResult);
                     asyncResult.AsyncWaitHandle.Close();
 
-                    Stream sm = container.CreateFile(iSaveFileName);
-                    XmlSerializer sr = new XmlSerializer(typeof(GameSaveData));
-                    sr.Serialize(sm, gData);
-                    sm.Close();
-                    sm.Dispose();
-                    container.Dispose();
+                    using (container)
+                    using (Stream sm = container.CreateFile(iSaveFileName))
+                    {
+                        XmlSerializer sr = new XmlSerializer(typeof(GameSaveData));
+                        sr.Serialize(sm, gData);
+                    }
+                    iRequest = eRequest.iSaveComplete;
+                    return;
                 }
             }
             catch
             {
             }
-            // Reached after a disconnected device or a swallowed exception as well, so
-            // iSaveComplete does not prove the file was written.
-            iRequest = eRequest.iSaveComplete;
+            iRequest = eRequest.iSaveCancel;
         }
 
         /// <summary>
-        /// Delete resets gData to defaults and overwrites the save file with them; only a null
-        /// device reports iDeleteCancel.
+        /// Delete resets gData to defaults and overwrites the save file with them; only a written
+        /// file reports iDeleteComplete, anything else iDeleteCancel.
         /// </summary>
         public void CallbackDeleteData(IAsyncResult result)
         {
@@ -2330,14 +2334,17 @@ namespace selnero
                         StorageContainer container = m_StorageDv.EndOpenContainer(asyncResult);
                         asyncResult.AsyncWaitHandle.Close();
 
-                        gData = new GameSaveData();
-                        Stream sm = container.CreateFile(iSaveFileName);
-                        XmlSerializer sr = new XmlSerializer(typeof(GameSaveData));
-                        sr.Serialize(sm, gData);
-                        sm.Close();
-                        sm.Dispose();
-                        container.Dispose();
-
+                        // gData is reset only once the defaults are written.
+                        GameSaveData iNewData = new GameSaveData();
+                        using (container)
+                        using (Stream sm = container.CreateFile(iSaveFileName))
+                        {
+                            XmlSerializer sr = new XmlSerializer(typeof(GameSaveData));
+                            sr.Serialize(sm, iNewData);
+                        }
+                        gData = iNewData;
+                        iRequest = eRequest.iDeleteComplete;
+                        return;
                     }
                 }
                 else
@@ -2349,7 +2356,7 @@ namespace selnero
             catch
             {
             }
-            iRequest = eRequest.iDeleteComplete;
+            iRequest = eRequest.iDeleteCancel;
         }
 
         public int? messageBoxResult;
@@ -2445,8 +2452,6 @@ namespace selnero
                     }
                     else
                     {
-                        // messageBoxResult is never cleared here, so a stale value from an earlier
-                        // box would be read at once on the next cancel.
                         if (this.messageBoxResult.Value == 0)
                         {
                             this.iRequest = eRequest.iLoad;
@@ -2534,6 +2539,7 @@ namespace selnero
                 btn2 = btnSvDvSel_E;
             }
             IAsyncResult result;
+            messageBoxResult = null;
             if (CsLanguage.iLanguage == 0)
             {
                 //戻り値に反応するメッセージボックスを表示する

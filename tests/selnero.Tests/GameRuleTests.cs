@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -220,6 +221,71 @@ namespace selnero.Tests
                 target.GetData(0, new Rectangle(500, line - 1, 1, 1), pixel, 0, 1);
                 return pixel[0];
             }
+        }
+
+        [Fact]
+        public void TheScoreBoardMarksTheCurrentLevelsCup()
+        {
+            F.ToMenu();
+            Mgr.gData.LL00 = 1;
+            GraphicsDevice device = Mgr.GraphicsDevice;
+            Texture2D cup = Mgr.iTex["cup"];
+            // Only the mark's cell (0, 384, 96, 118) of this sheet is drawn in red.
+            Color[] cells = new Color[480 * 512];
+            for (int i = 384 * 480; i < 502 * 480; i++)
+            {
+                cells[i] = i % 480 < 96 ? Color.Red : Color.Transparent;
+            }
+            Color[] row = new Color[1280];
+            using (Texture2D sheet = new Texture2D(device, 480, 512))
+            using (RenderTarget2D target = new RenderTarget2D(device, 1280, 720))
+            {
+                sheet.SetData(cells);
+                Mgr.iTex["cup"] = sheet;
+                try
+                {
+                    device.SetRenderTarget(target);
+                    device.Clear(Color.Black);
+                    F.Find<ScoreScreen>().Draw(new GameTime());
+                    device.SetRenderTarget(null);
+                }
+                finally
+                {
+                    Mgr.iTex["cup"] = cup;
+                }
+                target.GetData(0, new Rectangle(0, 540, 1280, 1), row, 0, 1280);
+            }
+
+            // The level 1 cup is 96 wide from 35 + centre - 224 + 176.
+            int left = 35 + Mgr.iAreaFull.Center.X - 224 + 176;
+            int[] red = Enumerable.Range(0, 1280).Where(x => row[x].R > 150).ToArray();
+            Assert.Equal(new[] { left, left + 95 }, new[] { red.First(), red.Last() });
+        }
+
+        [Fact]
+        public void ASaveThatCannotBeWrittenAsksForTheDeviceUntilItIsWritten()
+        {
+            F.ToMenu();
+            File.Delete(F.SaveFile);
+            Directory.CreateDirectory(F.SaveFile);
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Mgr.iBeginShowselector("保存");
+                F.Step(6);
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Directory.Delete(F.SaveFile);
+            }
+            Assert.NotEqual(ScreenManager.eRequest.iNone, Mgr.iRequest);
+            Assert.Contains(CsLanguage.iLanguage == 0 ? "保存機器が選ばれませんでした。" : "The device was not selected", output.ToString());
+
+            F.StepUntil(() => Mgr.iRequest == ScreenManager.eRequest.iNone);
+            Assert.True(File.Exists(F.SaveFile));
         }
 
         [Fact]

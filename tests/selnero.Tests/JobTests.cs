@@ -71,6 +71,8 @@ namespace selnero.Tests
             F.StepUntil(() => F.Top is MainMenuScreen && Mgr.iRequest == ScreenManager.eRequest.iNone);
 
             Assert.True(File.Exists(F.SaveFile));
+            GameSaveData.ClearStageInfoS stage = SavedData().StData[0][1][0];
+            Assert.Equal(new[] { "C", "C-1" }, new[] { stage.Grade, stage.StageName });
             Assert.True(Mgr.iSaveUse);
             Assert.NotNull(F.Find<ScoreScreen>());
             Assert.Equal(ScreenManager.ScreenMode.main, Mgr.iScreenMode);
@@ -121,8 +123,12 @@ namespace selnero.Tests
                 F.Game.Exiting -= onExiting;
             }
 
-            // 終了 is the menu's last entry.
+            // 終了 is the menu's last entry, as ゲームをやめる is the game-over menu's.
             F.ToMenu();
+            F.Press(Keys.Up);
+            F.Press(Keys.Enter);
+            Assert.IsType<ExitMenuScreen>(F.Top);
+            Mgr.AddScreen(new MenuGameInit(""), null);
             F.Press(Keys.Up);
             F.Press(Keys.Enter);
             Assert.IsType<ExitMenuScreen>(F.Top);
