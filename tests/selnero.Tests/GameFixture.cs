@@ -63,6 +63,23 @@ namespace selnero.Tests
             }
         }
 
+        /// <summary>What the action writes to the console, such as the stand-in's message boxes.</summary>
+        public string ConsoleOutput(Action action)
+        {
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public T Find<T>() where T : GameScreen
         {
             return Mgr.GetScreens().OfType<T>().LastOrDefault();

@@ -201,25 +201,27 @@ namespace selnero.Tests
             int line = Mgr.iCurLevel.iBorderLine;
 
             Mgr.iData.iBlockMinY = 9999;
-            Color far = LinePixel(play, line);
+            Color far = DrawnRow(play, line - 1)[500];
             Mgr.iData.iBlockMinY = line + 20;
-            Color near = LinePixel(play, line);
+            Color near = DrawnRow(play, line - 1)[500];
 
             Assert.True(far.R > 150 && far.G > 150, far.ToString());
             Assert.True(near.R > 150 && near.G < 50, near.ToString());
         }
 
-        Color LinePixel(GameplayScreen play, int line)
+        /// <summary>Row y of the screen drawn over black.</summary>
+        Color[] DrawnRow(GameScreen screen, int y)
         {
             GraphicsDevice device = Mgr.GraphicsDevice;
             using (RenderTarget2D target = new RenderTarget2D(device, 1280, 720))
             {
                 device.SetRenderTarget(target);
-                play.Draw(new GameTime());
+                device.Clear(Color.Black);
+                screen.Draw(new GameTime());
                 device.SetRenderTarget(null);
-                Color[] pixel = new Color[1];
-                target.GetData(0, new Rectangle(500, line - 1, 1, 1), pixel, 0, 1);
-                return pixel[0];
+                Color[] row = new Color[1280];
+                target.GetData(0, new Rectangle(0, y, 1280, 1), row, 0, 1280);
+                return row;
             }
         }
 
@@ -228,7 +230,6 @@ namespace selnero.Tests
         {
             F.ToMenu();
             Mgr.gData.LL00 = 1;
-            GraphicsDevice device = Mgr.GraphicsDevice;
             Texture2D cup = Mgr.iTex["cup"];
             // Only the mark's cell (0, 384, 96, 118) of this sheet is drawn in red.
             Color[] cells = new Color[480 * 512];
@@ -236,24 +237,19 @@ namespace selnero.Tests
             {
                 cells[i] = i % 480 < 96 ? Color.Red : Color.Transparent;
             }
-            Color[] row = new Color[1280];
-            using (Texture2D sheet = new Texture2D(device, 480, 512))
-            using (RenderTarget2D target = new RenderTarget2D(device, 1280, 720))
+            Color[] row;
+            using (Texture2D sheet = new Texture2D(Mgr.GraphicsDevice, 480, 512))
             {
                 sheet.SetData(cells);
                 Mgr.iTex["cup"] = sheet;
                 try
                 {
-                    device.SetRenderTarget(target);
-                    device.Clear(Color.Black);
-                    F.Find<ScoreScreen>().Draw(new GameTime());
-                    device.SetRenderTarget(null);
+                    row = DrawnRow(F.Find<ScoreScreen>(), 540);
                 }
                 finally
                 {
                     Mgr.iTex["cup"] = cup;
                 }
-                target.GetData(0, new Rectangle(0, 540, 1280, 1), row, 0, 1280);
             }
 
             // The level 1 cup is 96 wide from 35 + centre - 224 + 176.
@@ -268,21 +264,21 @@ namespace selnero.Tests
             F.ToMenu();
             File.Delete(F.SaveFile);
             Directory.CreateDirectory(F.SaveFile);
-            StringWriter output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
+            string output;
             try
             {
-                Mgr.iBeginShowselector("保存");
-                F.Step(6);
+                output = F.ConsoleOutput(() =>
+                {
+                    Mgr.iBeginShowselector("保存");
+                    F.Step(6);
+                });
             }
             finally
             {
-                Console.SetOut(console);
                 Directory.Delete(F.SaveFile);
             }
             Assert.NotEqual(ScreenManager.eRequest.iNone, Mgr.iRequest);
-            Assert.Contains(CsLanguage.iLanguage == 0 ? "保存機器が選ばれませんでした。" : "The device was not selected", output.ToString());
+            Assert.Contains(CsLanguage.iLanguage == 0 ? "保存機器が選ばれませんでした。" : "The device was not selected", output);
 
             F.StepUntil(() => Mgr.iRequest == ScreenManager.eRequest.iNone);
             Assert.True(File.Exists(F.SaveFile));

@@ -82,19 +82,9 @@ namespace selnero.Tests
         public void BuyWithNobodySignedInAsksToConfirmTheAccount()
         {
             F.ToTitle();
-            StringWriter output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                F.Press(Buttons.X);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            string output = F.ConsoleOutput(() => F.Press(Buttons.X));
 
-            Assert.Contains(CsLanguage.iLanguage == 0 ? "アカウントを確認してください。" : "Please confirm it.", output.ToString());
+            Assert.Contains(CsLanguage.iLanguage == 0 ? "アカウントを確認してください。" : "Please confirm it.", output);
             Assert.IsType<OpeningScreen>(F.Top);
         }
 
