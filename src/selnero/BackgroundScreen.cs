@@ -88,7 +88,7 @@ namespace selnero
             {
                 // Drawn only once texBack is set; its 1024-wide source is stretched to 1280 across
                 // y 656, at 80% opacity times the fade.
-                Mgr.spriteBatch.Draw((Texture2D)Mgr.texBack, new Rectangle(0, 656, 1280, 64), new Rectangle(0, 0, 1024, 64), new Color(1f, 1f, 1f, 0.8f) * iAlpha);
+                Mgr.spriteBatch.Draw(Mgr.texBack, new Rectangle(0, 656, 1280, 64), new Rectangle(0, 0, 1024, 64), new Color(1f, 1f, 1f, 0.8f) * iAlpha);
             }
             foreach (MyCloud tCloudPos in Mgr.iCloudPos)
             {

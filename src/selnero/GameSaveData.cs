@@ -143,12 +143,12 @@ namespace selnero
             LL00 = Lv;
             LG01 = Grade;
             LM02 = Map;
-            if (LL00 > (int)Max00Level)
-                LL00 = (int)Max00Level;
-            if (LG01 > (int)Max01Grade)
-                LG01 = (int)Max01Grade;
-            if (LM02 > (int)Max02Map)
-                LM02 = (int)Max02Map;
+            if (LL00 > Max00Level)
+                LL00 = Max00Level;
+            if (LG01 > Max01Grade)
+                LG01 = Max01Grade;
+            if (LM02 > Max02Map)
+                LM02 = Max02Map;
             if (LM02 < 1) LM02 = 1;
             if (LL00 < 0) LL00 = 0;
             if (LG01 < 0) LG01 = 0;
@@ -193,7 +193,7 @@ namespace selnero
             }
 
             //スコアの合計を変えす
-            return (int)iVal;
+            return iVal;
 
         }
         public int iGetCupGrade(int iHighScore)

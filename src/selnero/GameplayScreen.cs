@@ -871,7 +871,7 @@ namespace selnero
             {
                 for (int iI = 0; iI < 4; iI++)
                 {
-                    Mgr.SetFireworks(1, Mgr.iRnd.Next(0, 2), Mgr.RandomBetween(0.5f, 1.5f), Mgr.iRnd.Next(0, (int)Mgr.iAreaFull.Width), Mgr.RandomBetween(300f, 400f));
+                    Mgr.SetFireworks(1, Mgr.iRnd.Next(0, 2), Mgr.RandomBetween(0.5f, 1.5f), Mgr.iRnd.Next(0, Mgr.iAreaFull.Width), Mgr.RandomBetween(300f, 400f));
                 }
             }
 
@@ -879,7 +879,7 @@ namespace selnero
             {
                 for (int iI = 0; iI < 5; iI++)
                 {
-                    Mgr.SetFireworks(1, Mgr.iRnd.Next(0, 4), Mgr.RandomBetween(1f, 2f), Mgr.iRnd.Next(0, (int)Mgr.iAreaFull.Width), Mgr.RandomBetween(200f, 300f));
+                    Mgr.SetFireworks(1, Mgr.iRnd.Next(0, 4), Mgr.RandomBetween(1f, 2f), Mgr.iRnd.Next(0, Mgr.iAreaFull.Width), Mgr.RandomBetween(200f, 300f));
                 }
             }
             if (input.onPress(Buttons.LeftTrigger) && iGraN == 3 && iGraB == 3 && iGraE == 3)
@@ -1441,12 +1441,12 @@ namespace selnero
             if (Mgr.iData.iAdd.X >= 0)
             {
                 Mgr.spriteBatch.Draw(Mgr.iTex["chara"],
-                    new Rectangle((int)Mgr.iData.iCrowPos.X, (int)Mgr.iData.iCrowPos.Y, 40, 30), new Rectangle(1 + (41) * (int)Mgr.iData.iCrowPtn, 1 + 30 * Mgr.gData.LL00, 40, 30), Color.White * (float)smooze);
+                    new Rectangle((int)Mgr.iData.iCrowPos.X, (int)Mgr.iData.iCrowPos.Y, 40, 30), new Rectangle(1 + (41) * (int)Mgr.iData.iCrowPtn, 1 + 30 * Mgr.gData.LL00, 40, 30), Color.White * smooze);
             }
             else
             {
                 Mgr.spriteBatch.Draw(Mgr.iTex["chara"],
-                   Mgr.iData.iCrowPos, new Rectangle(1 + (41) * (int)Mgr.iData.iCrowPtn, 1 + 30 * Mgr.gData.LL00, 40, 30), Color.White * (float)smooze, 0f, Vector2.Zero, 1f, SpriteEffects.FlipHorizontally, 0f);
+                   Mgr.iData.iCrowPos, new Rectangle(1 + (41) * (int)Mgr.iData.iCrowPtn, 1 + 30 * Mgr.gData.LL00, 40, 30), Color.White * smooze, 0f, Vector2.Zero, 1f, SpriteEffects.FlipHorizontally, 0f);
 
             }
 
@@ -1778,7 +1778,7 @@ namespace selnero
                     int y;
                     Rectangle rctMe;
                     y = 0;
-                    rctMe = new Rectangle(0, (int)Mgr.iVehicle[iI].iPos.Y - 12, (int)Mgr.iAreaFull.Width, 64);
+                    rctMe = new Rectangle(0, (int)Mgr.iVehicle[iI].iPos.Y - 12, Mgr.iAreaFull.Width, 64);
                     // A vehicle in the bird's band drifts upward one pixel per frame.
                     bool blnHit = rctMe.Intersects(new Rectangle((int)Mgr.iData.iCrowPos.X, (int)Mgr.iData.iCrowPos.Y - 16, 64, 80));
                     if (blnHit)
@@ -1795,7 +1795,7 @@ namespace selnero
                     }
                     else if (Mgr.iVehicle[iI].iAdd.X > 0 && Mgr.iVehicle[iI].iPos.X > Mgr.iAreaFull.Width)
                     {
-                        Mgr.iVehicle[iI].iPos = Mgr.iVehicle[iI].iPos + new Vector2(-(int)Mgr.iAreaFull.Width, 0);
+                        Mgr.iVehicle[iI].iPos = Mgr.iVehicle[iI].iPos + new Vector2(-Mgr.iAreaFull.Width, 0);
                         Mgr.iVehicle[iI].iUse = false;
                     }
                     else
@@ -2027,7 +2027,7 @@ namespace selnero
             int fddi = -1;
             // The belt shows the medal band for each of the next 18 drop counts. Drawing stops at
             // the first count outside every band.
-            for (int iX = (int)Mgr.iData.iDropCount; iX < Mgr.iData.iDropCount + 18; iX++)
+            for (int iX = Mgr.iData.iDropCount; iX < Mgr.iData.iDropCount + 18; iX++)
             {
                 int ia = -1;
                 for (int iM = 0; iM <= 2; iM++)
@@ -2046,7 +2046,7 @@ namespace selnero
                 // band draws at full strength.
                 float f = (fddi == ia ? 0.4f : 1f);
                 Mgr.spriteBatch.Draw(Mgr.iTex["star01"],
-                          new Rectangle((int)(520 + (int)iBlockXX), (int)y + 65, 20, 20),
+                          new Rectangle(520 + iBlockXX, (int)y + 65, 20, 20),
                       iWind, Color.White * f);
                 if (fddi != ia)
                 {

@@ -199,7 +199,7 @@ namespace selnero
                 case "難易度":
                     // Starting from the difficulty entry takes the grade from entry 0, which
                     // relies on the start entry always being added first.
-                    MenuButton mnu = (MenuButton)MenuEntries[0];
+                    MenuButton mnu = MenuEntries[0];
 
                     string[] num = mnu.Text.Split('_');
                     Mgr.gData.iSetMap(Mgr.gData.LL00, Mgr.iGradeGet(num[2]), 1);

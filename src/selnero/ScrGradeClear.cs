@@ -309,7 +309,7 @@ namespace selnero
 
 
             //메세지
-            Mgr.iDrawButtonNavi(sp, new Vector2(Mgr.iCenter, (float)(Mgr.iAreaGame.Bottom - 40)), new string[] { "B_終了" }, new float[] { BlinkTimerAlpha });
+            Mgr.iDrawButtonNavi(sp, new Vector2(Mgr.iCenter, Mgr.iAreaGame.Bottom - 40), new string[] { "B_終了" }, new float[] { BlinkTimerAlpha });
 
             sp.End();
         }

@@ -921,7 +921,7 @@ namespace selnero
                         }
                         if (istyle == iNaviViewStyle.Tate)
                         {
-                            tmpRct = new Rectangle((int)iXY.X - (int)64, (int)iXY.Y, 48, 48);
+                            tmpRct = new Rectangle((int)iXY.X - 64, (int)iXY.Y, 48, 48);
                         }
                         sb.Draw(iTex["controller"], tmpRct, new Rectangle(1 + 65 * iNum, (0 + 1), 64, 64), Color.White * iAlpha[c1]);
                     }
@@ -1022,7 +1022,7 @@ namespace selnero
                             break;
                         case "chip":
                             tmpRct = new Rectangle((int)iXY.X - (int)(42 * iMinusScale), (int)iXY.Y + 8, (int)(32 * iMinusScale), (int)(32 * iMinusScale));
-                            sb.Draw(iTex[iTexType], tmpRct, new Rectangle(0, (0 + 1) + (int)iBlkNum * 33, 32, 32), Color.White * iAlpha[c1]);
+                            sb.Draw(iTex[iTexType], tmpRct, new Rectangle(0, (0 + 1) + iBlkNum * 33, 32, 32), Color.White * iAlpha[c1]);
                             break;
                         case "controller":
                             tmpRct = new Rectangle((int)iXY.X - (int)(42 * iMinusScale), (int)iXY.Y + 6, (int)(38 * iMinusScale), (int)(38 * iMinusScale));
@@ -1387,7 +1387,7 @@ namespace selnero
             }
             for (int c1 = 0; c1 < iCloudPos.Length; c1++)
             {
-                iCloudPos[c1].iSpeedAdd = (float)(iRnd.Next(8, 12) / 10f);
+                iCloudPos[c1].iSpeedAdd = iRnd.Next(8, 12) / 10f;
             }
         }
         /// <summary>
