@@ -611,13 +611,13 @@ namespace selnero
                 {
                     iPtn = r.Next(8, 16);
                 }
-                iCloudPos[c1].iSrc = iGetCouldParts(iPtn, 4, 512, 256);
+                iCloudPos[c1].iSrc = iGetCloudParts(iPtn, 4, 512, 256);
                 iCloudPos[c1].iPos = new Vector2(xPos, yPos);
                 iCloudPos[c1].iSpeed = new Vector2(0, 0);
             }
         }
 
-        public Rectangle iGetCouldParts(int num, int xMax, int w, int h)
+        public Rectangle iGetCloudParts(int num, int xMax, int w, int h)
         {
             Rectangle rtn;
             rtn = default(Rectangle);
