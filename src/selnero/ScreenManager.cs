@@ -620,7 +620,6 @@ namespace selnero
         public Rectangle iGetCloudParts(int num, int xMax, int w, int h)
         {
             Rectangle rtn;
-            rtn = default(Rectangle);
             int maxX = xMax;
             int couX = 0;
             int couY = 0;
@@ -774,7 +773,6 @@ namespace selnero
         public void UpdateWind()
         {
             if (iCurLevel == null) return;
-            float lo_H = iAreaFull.Height / 4;
             for (int c1 = 0; c1 < iCloudPos.Length; c1++)
             {
                 iCloudPos[c1].iSpeed = new Vector2(iCurLevel.iWinds, 0);
@@ -1139,8 +1137,6 @@ namespace selnero
         /// </summary>
         public void FadeBackBufferToBlack(float alpha)
         {
-            Viewport viewport = GraphicsDevice.Viewport;
-
             spriteBatch.Begin();
 
             spriteBatch.Draw(blankTexture, iAreaFull,
@@ -1784,7 +1780,6 @@ namespace selnero
         public Rectangle iGetTexParts(int num)
         {
             Rectangle rtn;
-            rtn = default(Rectangle);
             int maxX = 15;
             int couX = 0;
             int couY = 0;
@@ -1797,7 +1792,6 @@ namespace selnero
         public Rectangle iGetChip(int num, int MaxXCnt, int BlkWidth, int BlkHeight)
         {
             Rectangle rtn;
-            rtn = default(Rectangle);
             int maxX = MaxXCnt;
             int couX = 0;
             int couY = 0;
