@@ -26,7 +26,7 @@ namespace selnero
         /// 0 shows keys as they are (Japanese). Any other value makes getLanguage look the key up
         /// in dcLanguage.
         /// </summary>
-        public static int iLanguage = 0;
+        public static int iLanguage = (int)GlobalsGame.EnumLanguage.日本語;
         #endregion
 
         #region 【PROC】辞書設定
@@ -148,7 +148,7 @@ namespace selnero
             // A key with no entry falls back to itself, so a missing translation shows the
             // Japanese text instead of failing.
             string strRet = strKey;
-            if (CsLanguage.iLanguage != 0)
+            if (CsLanguage.iLanguage != (int)GlobalsGame.EnumLanguage.日本語)
             {
                 if (CsLanguage.dcLanguage.ContainsKey(strKey))
                 {

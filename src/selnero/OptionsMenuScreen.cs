@@ -216,11 +216,11 @@ namespace selnero
             switch (vals[1])
             {
                 case "日本語":
-                    Mgr.gData.iLanguage = 0;
+                    Mgr.gData.iLanguage = (int)GlobalsGame.EnumLanguage.日本語;
                     selnero.CsLanguage.iLanguage = Mgr.gData.iLanguage;
                     break;
                 case "ENGLISH":
-                    Mgr.gData.iLanguage = 1;
+                    Mgr.gData.iLanguage = (int)GlobalsGame.EnumLanguage.English;
                     selnero.CsLanguage.iLanguage = Mgr.gData.iLanguage;
                     break;
                 case "なし":

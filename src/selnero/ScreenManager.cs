@@ -116,7 +116,7 @@ namespace selnero
             int ofX = 0;
             int Num = Array.IndexOf(s, jpnMsg);
             Rectangle SrcRct = default(Rectangle);
-            if (gData.iLanguage == 0)
+            if (gData.iLanguage == (int)GlobalsGame.EnumLanguage.日本語)
             {
                 ofX = 256;
             }
@@ -2481,7 +2481,7 @@ namespace selnero
                     break;
 
                 case eRequest.iDeleteCancel:
-                    if (CsLanguage.iLanguage == 0)
+                    if (CsLanguage.iLanguage == (int)GlobalsGame.EnumLanguage.日本語)
                     {
                         Guide.BeginShowMessageBox("操作をキャンセルしました。", "データの削除は行いませんでした。" + Environment.NewLine + "メニュー画面に戻ります。",
                             new string[] { "OK" }, 0, MessageBoxIcon.None, null, null);
@@ -2534,7 +2534,7 @@ namespace selnero
             }
             IAsyncResult result;
             messageBoxResult = null;
-            if (CsLanguage.iLanguage == 0)
+            if (CsLanguage.iLanguage == (int)GlobalsGame.EnumLanguage.日本語)
             {
                 //戻り値に反応するメッセージボックスを表示する
                 result = Guide.BeginShowMessageBox
@@ -2693,7 +2693,7 @@ namespace selnero
                         Guide.ShowMarketplace(playerindex);
                     else
                     {
-                        if (CsLanguage.iLanguage == 0)
+                        if (CsLanguage.iLanguage == (int)GlobalsGame.EnumLanguage.日本語)
                         {
                             Guide.BeginShowMessageBox(
                             "アカウントを確認してください。",
